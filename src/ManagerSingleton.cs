@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ManagerSingleton : MonoBehaviour {
+
+	public static ManagerSingleton Instance;
+	public bool IsBackFromGame;
+
+	void Awake () {
+		Instance = this;
+	}
+}
