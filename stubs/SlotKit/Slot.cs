@@ -153,6 +153,8 @@ public class Slot : MonoBehaviour
 		new[] { 0, 0, 2, 20, 50, 200 }, new[] { 0, 0, 5, 25, 100, 500 }, new[] { 0, 0, 2, 5, 20, 100 },
 		new[] { 0, 0, 1, 2, 10, 50 }, new[] { 0, 0, 10, 50, 200, 1000 },
 	};
+	// How often each symbol is drawn, against the others.
+	public int[] symbolWeights = { 10, 10, 10, 10, 10, 10, 10, 10, 5, 2, 3 };
 	public int rowsPerReel = 7;
 	public float firstReelTime = 0.8f, nextReelTime = 0.3f;
 
@@ -212,7 +214,9 @@ public class Slot : MonoBehaviour
 		reel.symbols.Clear();
 		for (int row = 0; row < rowsPerReel; row++)
 		{
-			int index = Random.Range(0, symbolPrefabs.Count);
+			int index = 0;
+			for (int draw = Random.Range(0, Sum(symbolWeights)); draw >= symbolWeights[index]; index++)
+				draw -= symbolWeights[index];
 			GameObject symbol = Instantiate(symbolPrefabs[index], new Vector3(0, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
 			symbol.transform.SetParent(transform);
 			symbol.transform.localPosition = new Vector3((reelIndex - 2) * 1.5f, (3.5f - row) * 1.2f, 0);
@@ -338,6 +342,14 @@ public class Slot : MonoBehaviour
 				if (reels[reel].symbols[row].GetComponent<SlotSymbol>().IsScatterSymbol)
 					scatters.Add(reels[reel].symbols[row]);
 		return scatters;
+	}
+
+	static int Sum(int[] values)
+	{
+		int sum = 0;
+		foreach (int value in values)
+			sum += value;
+		return sum;
 	}
 
 	static int IndexOf(GameObject symbol)
