@@ -53,7 +53,7 @@ public class SlotScene
 		Manager.CountLinesText = NewText(Canvas, "Lines");
 		Manager.BetPerLineText = NewText(Canvas, "BetPerLine");
 		Manager.TotalBetText = NewText(Canvas, "TotalBet");
-		Manager.LastWinText = NewText(Canvas, "Win");
+		Manager.LastWinText = NewText(Canvas, "Win", "0");
 		Manager.CurrentStatusText = NewText(Canvas, "Status");
 		Manager.QtyFreeGameText = NewText(Canvas, "FreeGamesLeft");
 		Manager.QtyFreeGameText.transform.localScale = new Vector3(0, 0, 0);
