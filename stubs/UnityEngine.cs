@@ -133,6 +133,7 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		public bool activeSelf { get; internal set; } = true;
 
+		// Of the component types, RectTransform alone is taken: it stands in for the plain Transform.
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -356,7 +357,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value); }
 		}
 
 		public Vector3 position
