@@ -865,8 +865,11 @@ public class SlotManagerScript : MonoBehaviour
             // The length is read from SymbolInstantiate, the last line animation, not from the
             // object made here.
             float animlength = GetAnimLength(SymbolInstantiate);
+            GameObject RandSymbol = WinRandSymbolList[IndexRandSymbol];
 
             yield return new WaitForSeconds(animlength + 0.25f);
+            if (!WinRandSymbolList.Contains(RandSymbol))
+                yield break;
             
             // Показать Карту
             WinRandSymbolList[IndexRandSymbol].SetActive(true);
@@ -1649,6 +1652,7 @@ public class SlotManagerScript : MonoBehaviour
 					AnimationDisableText(Multiple3XBackText);
 					AnimationDisableText(Multiple4XBackText);
 					ClearList(WinRandSymbolList);
+					ClearList(WinRandSymbolAnimationList);
 					WinRandSymbolIndexList.Clear();
 
 					// Clear Auto Game

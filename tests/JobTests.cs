@@ -199,8 +199,10 @@ public class JobTests : SceneTest
 	public void ThreeScattersStartFreeGamesThatTakeNoBetAndBankTheFeatureWin()
 	{
 		var log = new StringWriter();
-		TextWriter console = Console.Out;
+		var errors = new StringWriter();
+		TextWriter console = Console.Out, consoleErrors = Console.Error;
 		Console.SetOut(log);
+		Console.SetError(errors);
 		try
 		{
 			// Seed 236: the first spin lands three scatters.
@@ -234,10 +236,15 @@ public class JobTests : SceneTest
 			Assert.True(Game.TotalBetText.gameObject.activeSelf);
 			Assert.True(Clickable("BetPerLinePlus"));
 			Assert.Contains("interstitial asked for at WinFreeGame", log.ToString());
+			// A highlight still waiting when the free games end neither throws nor stays behind.
+			Scene.Wait(3);
+			Assert.Empty(Game.WinRandSymbolAnimationList);
+			Assert.Equal("", errors.ToString());
 		}
 		finally
 		{
 			Console.SetOut(console);
+			Console.SetError(consoleErrors);
 		}
 	}
 
