@@ -31,6 +31,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 	public List<GameObject> SecRightCardsInstantiate;
 	public List<int> RandCardIndex;
 	public GameObject NumberInstantiate;
+	public List<GameObject> NumberLabelsInstantiate;
 	public GameObject SubCardLeftInstantiate;
 
 	private GameObject slotmanager; 
@@ -40,6 +41,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 
 	public int CurrentNumberIndex;
 	private int WinIndex;
+	private bool IsWaitCardPressed;
 
 	void Start () {		
 	}
@@ -55,6 +57,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 		RightCardsInstantiate = new List<GameObject>();
 		SecRightCardsInstantiate = new List<GameObject>();
 		RandCardIndex = new List<int>();
+		NumberLabelsInstantiate = new List<GameObject>();
 
 		// The original stake is kept in an obscured field, because every later win is recomputed
 		// from it.
@@ -73,7 +76,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 
 		CreateNumberLabels();
 
-		CreateAnim(QueenAnimationInstantiate, QueenAnimationPrefab, 0.38f, 0.864f, 1.02f, 1.02f, 66);
+		CreateAnim(ref QueenAnimationInstantiate, QueenAnimationPrefab, 0.38f, 0.864f, 1.02f, 1.02f, 66);
 		yield return new WaitForSeconds(1.50f);
 		CreateLeftAnim(AnimRiskLeftCardGoPrefab, LeftCardStartSpawnPoint.transform.position.x, 0.795f, 0f);
         CardLeftInstantiate.transform.DOMoveX(LeftCardEndSpawnPoint.transform.position.x, 0.75f).SetEase(Ease.Unset);
@@ -83,7 +86,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 		CreateSubLeftCard();
         SubCardLeftInstantiate.transform.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.6f);		
 
-		CreateAnim(FanAnimationInstantiate, FanAnimationPrefab, 0.069f, 0.907f, 1.05f, 1f, 67);
+		CreateAnim(ref FanAnimationInstantiate, FanAnimationPrefab, 0.069f, 0.907f, 1.05f, 1f, 67);
 
 		StartCoroutine(AnimGo4RightCards());
 	}
@@ -112,10 +115,14 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 	}
 
 	public void CardWasPressed(GameObject Card){
+		// Only a pick while the four cards lie face down starts a turn, once. Cards still moving or
+		// turning are ignored.
+		if (!IsWaitCardPressed) return;
 		WinIndex = GetIndexCard(Card);
 		// Only objects currently held in RightCardsInstantiate start a turn. Any other object is
 		// ignored.
 		if (WinIndex == -1) return;
+		IsWaitCardPressed = false;
 		StartCoroutine(AnimTurn4RightCards());
 	}
 
@@ -161,6 +168,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
  
 		yield return new WaitForSeconds(MoveTimeOneStep);
 		CreateRightAnim(AnimRiskRightCardTurnBackPrefab, 0f, 0.88f, 0f);
+		IsWaitCardPressed = true;
 	}
 
 	private IEnumerator AnimGoBack4RightCards(){
@@ -321,10 +329,10 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 		CardLeftInstantiate.transform.localPosition = new Vector3(PosX, LeftCardEndSpawnPoint.transform.localPosition.y + DeltaY, 0);
 	}
 
-	private void CreateAnim(GameObject AnimInstantiate, GameObject AnimPrefab, float X, float Y, float ScaleX, float ScaleY, int Order){
+	private void CreateAnim(ref GameObject AnimInstantiate, GameObject AnimPrefab, float X, float Y, float ScaleX, float ScaleY, int Order){
 
-        // AnimInstantiate is a by-value parameter. The new object is never stored back into the
-        // field passed in, so the destroy check only sees the value that was handed over.
+        // AnimInstantiate is the field passed in: the previous animation is destroyed and the new
+        // one is stored back in it.
         if (AnimInstantiate != null) Destroy(AnimInstantiate);
 
 		AnimInstantiate = Instantiate(AnimPrefab, 
@@ -359,6 +367,8 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
     }
 
 	public void CreateNumberLabels(){	
+		// The labels of the round before are destroyed before the new set is made.
+		script.ClearList(NumberLabelsInstantiate);
 		for (int i = 0; i < NumberPoints.Length; i++){
 			GameObject ObjPrefab;
 			// Label i is shown as enabled once it has been reached. Label 0 is always enabled
@@ -379,6 +389,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 		    NumberInstantiate.transform.localScale = new Vector3(1f, 1f, 0f);
    
 			NumberInstantiate.GetComponent<Renderer>().sortingOrder = 67;
+			NumberLabelsInstantiate.Add(NumberInstantiate);
 		}
 
 	}

@@ -610,6 +610,11 @@ public class SlotManagerScript : MonoBehaviour
 		
 		if (slot.state == SlotState.spinning)
 			PressStopButton();
+		// A win that may still be taken goes into the credits, but not one staked in a double-up
+		// turn; the credits are saved before the scene is left.
+		if (ShowedMiniGame == null || ShowedMiniGame.GetComponent<MiniGame2xMultipleScript>() == null || CollectButton.interactable)
+			Credits = Credits + LastWin;
+		SaveCredits();
 		ManagerSingleton.Instance.IsBackFromGame = true;
 		Application.LoadLevel("MainMenuScene");
 	}
@@ -726,12 +731,12 @@ public class SlotManagerScript : MonoBehaviour
 								CreateAnimation(Symbol.UpAnim4Prefab, currentSymbol, 16, 1.453f);
 								Winpaid = 3 * slot.refs.credits.betPerLine * slot.refs.credits.linesPlayed;
 							}
-							if (k == 4 && Symbol.UpAnim4Prefab)
+							if (k == 4 && Symbol.UpAnim3Prefab)
 							{
 								CreateAnimation(Symbol.UpAnim3Prefab, currentSymbol, 16, 0.963f);
 								Winpaid = 2 * slot.refs.credits.betPerLine * slot.refs.credits.linesPlayed;
 							}
-							if (k == 3 && Symbol.UpAnim4Prefab)
+							if (k == 3 && Symbol.UpAnim2Prefab)
 							{
 								CreateAnimation(Symbol.UpAnim2Prefab, currentSymbol, 16, 0.51f);
 								Winpaid = 1 * slot.refs.credits.betPerLine * slot.refs.credits.linesPlayed;
@@ -1375,7 +1380,7 @@ public class SlotManagerScript : MonoBehaviour
 		// this path.
 		if (NeedStartFreeGame)
 		{
-			if (CountFreeGame == 0)
+			if (WinSymbolIndex == -1)
 			{
 				// Проверит у игрока деньги также накинет выигрыш
 				Credits += LastWin;
@@ -1384,7 +1389,7 @@ public class SlotManagerScript : MonoBehaviour
 				SetCreditsText();
 			}
 			
-			if (CountFreeGame == 0)
+			if (WinSymbolIndex == -1)
 			{
 				autogame_run_other_place = true;
 				StartCoroutine(StartFreeGame());
@@ -1483,8 +1488,9 @@ public class SlotManagerScript : MonoBehaviour
     			// WinSymbolIndex is drawn from 0 to twice the prefab count minus 1, and
     			// currentIndex wraps around, so the highlight cycles through the prefabs up to two
     			// times before it stops. Prefabs with no SlotSymbol or no WinSymbolPrefab still
-    			// take a step, but nothing is shown for them.
-    			for (int I = 0; I <= WinSymbolIndex; I++)
+    			// take a step, but nothing is shown for them; a step that lands on one goes on to
+    			// the next prefab that has a WinSymbolPrefab.
+    			for (int I = 0; I <= WinSymbolIndex + slot.symbolPrefabs.Count; I++)
     			{
     				SlotSymbol scrsymbol = slot.symbolPrefabs[currentIndex].GetComponent<SlotSymbol>();
     				if(scrsymbol != null && scrsymbol.WinSymbolPrefab != null)
@@ -1498,7 +1504,7 @@ public class SlotManagerScript : MonoBehaviour
 						PlayAudioClipShot(SoundSelectedRandWinSymbol);
                         
                 		// Необходимо запомнить индекс!
-                		if(I == WinSymbolIndex)
+                		if(I >= WinSymbolIndex)
                         {
                             WinRandSymbolList.Add(SelectedWinSymbol);
                             WinRandSymbolAnimationList.Add(null);
@@ -1518,8 +1524,6 @@ public class SlotManagerScript : MonoBehaviour
                         currentIndex = 0;
     			}
                 
-                	// If the chosen step lands on a prefab without a WinSymbolPrefab,
-                	// SelectedWinSymbol is null here, and the moves below would throw.
                 	if (indexRandSymbol == 0) 
 					{
                         SelectedWinSymbol.transform.DOLocalMove(new Vector3(-0.935f, -2.324f, 0f), 0.75f);
@@ -1589,9 +1593,9 @@ public class SlotManagerScript : MonoBehaviour
 		{
 			CountFreeGame--;
 			SetQtyFreeGameText();
-			// When the last free game is used, mode is reset to -1 and the bonus win is banked.
-			// The end menu stays until the next spin press hides it.
-			if (CountFreeGame == 0)
+			// When the last free game is used and its scatters add none, mode is reset to -1 and
+			// the bonus win is banked. The end menu stays until the next spin press hides it.
+			if (CountFreeGame == 0 && NeedStartFreeGame == false)
 			{
 				// Скрыть все!
 				slot.refs.lines.hideLines();
@@ -1661,9 +1665,7 @@ public class SlotManagerScript : MonoBehaviour
 					AutoSpinMode = false;
                     FeatureWin = 0;
 
-					// This checks ManagerSingleton but calls AdsSystem_Manager.Instance, so it
-					// will throw if only the first exists.
-					if (ManagerSingleton.Instance != null)
+					if (ManagerSingleton.Instance != null && AdsSystem_Manager.Instance != null)
 						AdsSystem_Manager.Instance.ShowInterstitial(AdsSystem_Manager.EnumPlaceInterstitial.WinFreeGame);
 				}
 			}

@@ -163,10 +163,16 @@ public class JobTests : SceneTest
 	{
 		Start(OneWin);
 		SpinTurn();
-		DealDoubleUp();
+		// A card tapped while the cards slide in, or again while they turn, starts no turn.
+		Click("Multiply2X");
+		WaitUntil(() => DoubleUp.RightCardsInstantiate.Count == 1);
+		DoubleUp.CardWasPressed(DoubleUp.RightCardsInstantiate[0]);
+		Scene.Wait(3);
 		Assert.Equal("9 of Hearts(Clone)", DoubleUp.SubCardLeftInstantiate.name);
 		PickFirstCard(TenOfClubs);
+		DoubleUp.CardWasPressed(DoubleUp.RightCardsInstantiate[1]);
 		WaitUntil(() => Clickable("Collect"));
+		Assert.Equal(4, DoubleUp.SecRightCardsInstantiate.Count);
 		Assert.Equal(10, (int)Game.LastWin);
 		Assert.Equal("TAKE", Game.SpinButtonText.text);
 
@@ -205,13 +211,15 @@ public class JobTests : SceneTest
 		Console.SetError(errors);
 		try
 		{
-			// Seed 236: the first spin lands three scatters.
+			// Seed 236: the first spin lands three scatters. The first multiplier pick stops on the
+			// Seven, which has no free-game symbol here, and goes on to the Bonus.
 			Start(236);
+			Scene.Slot.symbolPrefabs[7].GetComponent<SlotSymbol>().WinSymbolPrefab = null;
 			Click("Spin");
 			WaitUntil(() => Game.ShowedFreeGameMenu != null);
 			WaitUntil(() => Game.ShowedFreeGameMenu == null);
 			Assert.Equal(20, Game.CountFreeGame);
-			Assert.Equal(3, Game.WinRandSymbolIndexList.Count);
+			Assert.Equal(new[] { 8, 1, 2 }, Game.WinRandSymbolIndexList);
 			Assert.True(Game.Multiple4XText.gameObject.activeSelf);
 			Assert.False(Game.TotalBetText.gameObject.activeSelf);
 
@@ -239,6 +247,15 @@ public class JobTests : SceneTest
 			// A highlight still waiting when the free games end neither throws nor stays behind.
 			Scene.Wait(3);
 			Assert.Empty(Game.WinRandSymbolAnimationList);
+			Assert.Equal("", errors.ToString());
+
+			// Free games that end without the ads manager give the controls back all the same.
+			Game.CountFreeGame = 1;
+			Game.WinSymbolIndex = 1;
+			AdsSystem_Manager.Instance = null;
+			Click("Spin");
+			WaitUntil(() => Clickable("PayTable"));
+			Assert.Equal(-1, Game.WinSymbolIndex);
 			Assert.Equal("", errors.ToString());
 		}
 		finally
@@ -275,5 +292,13 @@ public class JobTests : SceneTest
 		Assert.True(singleton.IsBackFromGame);
 		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 		Assert.False(Game.gameObject);
+
+		// A win still waiting is banked and saved before the scene is left.
+		Start(FiveWins);
+		SpinTurn();
+		int credits = Game.Credits + Game.LastWin;
+		Click("Menu");
+		Start(FiveWins);
+		Assert.Equal(credits, (int)Game.Credits);
 	}
 }
