@@ -161,8 +161,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 
 		    RightCardsInstantiate.Add(CardRightInstantiate);
             
-		    var delay = MoveTimeOneStep;
-			yield return new WaitForSeconds(delay);
+			yield return new WaitForSeconds(MoveTimeOneStep);
 		}
 		CardRightInstantiate = null;
  
@@ -258,7 +257,7 @@ public class MiniGame2xMultipleScript : MonoBehaviour {
 			CurrentNumberIndex++;
 			// The win doubles once per won round, counted from the stake passed to InitGame.
 			// Example: a stake of 10 after three wins gives 10 * 2^3 = 80.
-			script.LastWin = (int)LastWin * (int)Mathf.Pow(2, CurrentNumberIndex);
+			script.LastWin = LastWin * (int)Mathf.Pow(2, CurrentNumberIndex);
 
 			// Up to the eighth doubling the player may collect or risk again. On the ninth win the
 			// amount is paid into credits at once and the round closes.
