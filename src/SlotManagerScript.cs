@@ -1700,8 +1700,7 @@ public class SlotManagerScript : MonoBehaviour
     {
         for (int I = 0; I < AList.Count; I++)
         {
-            GameObject SymbolOpen = AList[I];
-            DestroyObject(SymbolOpen);
+            DestroyObject(AList[I]);
         }
         AList.Clear();
     }
